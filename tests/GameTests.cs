@@ -1,0 +1,167 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// One short test a job of ../shared/JOBS.md, on GameScene as example/ builds it; the game keeps static state, so one at a time.
+public class GameTests {
+
+    static GameScript start(Player player) {
+        MenuController.player = player;
+        GameScript.score = 0;
+        Input.fingerDown = false;
+        SceneManager.onLoad = Host.load;
+        SceneManager.LoadScene("GameScene");
+        Host.wait(2 / 30f);
+        return Object.FindObjectsOfType<GameScript>().Single();
+    }
+
+    static Player saved() {
+        return JsonUtility.FromJson<Player>(PlayerPrefs.GetString("player", ""));
+    }
+
+    [Fact]
+    public void levelStartSetsTargetTimeMusicWeatherWeaponJokersAndOdds() {
+        GameScript game = start(new Player { selectedWeaponId = 1, extraTimeCount = 1 });
+        Assert.Equal("/490", game.targetText.text);
+        Assert.Equal("60", game.timeText.text);
+        Assert.True(game.gameMusic.isPlaying);
+        Assert.StartsWith("Sounds/game_music_", game.gameMusic.clip.name);
+        Assert.StartsWith("Images/gamebg/game_bg_", game.backgroundSprite.sprite.name);
+        Assert.NotEqual(game.sun.activeSelf, game.rain.activeSelf);
+        Assert.Equal("weapon2", game.weaponIcon.sprite.name);
+        Assert.True(game.extraTimeBtn.interactable);
+        Assert.Equal(0, game.bananaPossiblity);
+        Assert.Equal(14, game.coconutPossiblity);
+    }
+
+    [Fact]
+    public void climbingAddsTreePartsWithFruitOfTheLevelAndDropsTheOldest() {
+        GameScript game = start(new Player());
+        Host.wait(9);
+        Assert.InRange(game.myCamera.transform.position.y, 45, 46);
+        Assert.Equal(3, game.container.childCount);
+        Assert.Equal(65, game.container.GetChild(2).localPosition.y);
+        string[] fruit = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject.name).Where(GameScene.fruitNames.Contains).ToArray();
+        Assert.NotEmpty(fruit);
+        Assert.DoesNotContain(fruit, f => f == "banana" || f == "grape" || f == "strawberry" || f == "melon");
+    }
+
+    [Fact]
+    public void timeUpFailsBelowTargetAndPassesAtIt() {
+        GameScript game = start(new Player());
+        Host.wait(62);
+        Assert.Equal("0", game.timeText.text);
+        Assert.Equal("Level 1 Failed!", game.resultText.text);
+        Assert.Equal(Color.red, game.resultText.color);
+        Assert.True(game.continueBtn.activeSelf && !game.nextBtn.activeSelf);
+        Assert.False(game.melonCount.transform.parent.gameObject.activeSelf);
+
+        game = start(new Player { diamonds = 1 });
+        GameScript.score = 490;
+        Host.wait(62);
+        Assert.Equal("Level 1 Completed!", game.resultText.text);
+        Assert.Equal(Color.green, game.resultText.color);
+        Assert.True(game.nextBtn.activeSelf && !game.continueBtn.activeSelf);
+        Assert.Equal("490", game.resultScoreText.text);
+        Assert.Equal((2, 3, 490), (saved().level, saved().diamonds, saved().score));
+    }
+
+    [Fact]
+    public void continueGivesThirtySecondsMore() {
+        GameScript game = start(new Player());
+        Host.wait(62);
+        Host.command("click continue");
+        Host.wait(2);
+        Assert.False(game.resultPanel.activeSelf);
+        Assert.Equal("28", game.timeText.text);
+    }
+
+    [Fact]
+    public void nextLevelGoesThroughLoadingSceneToTheNewLevel() {
+        start(new Player());
+        GameScript.score = 500;
+        Host.wait(62);
+        Host.command("click next");
+        Host.wait(0.1f);
+        Assert.Equal("GameScene", Host.scene);
+        Assert.Equal("/530", Object.FindObjectsOfType<GameScript>().Single().targetText.text);
+    }
+
+    [Fact]
+    public void pauseStopsTheGameAndResumeGoesOn() {
+        GameScript game = start(new Player());
+        Host.command("click pause");
+        float y = game.myCamera.transform.position.y;
+        Host.wait(2);
+        Assert.True(game.pausePanel.activeSelf);
+        Assert.Equal(y, game.myCamera.transform.position.y);
+        Assert.Equal("60", game.timeText.text);
+        Host.command("click resume");
+        Host.wait(2);
+        Assert.False(game.pausePanel.activeSelf);
+        Assert.True(game.myCamera.transform.position.y > y);
+    }
+
+    [Fact]
+    public void restartBeginsAgainAndExitGoesToTheMenu() {
+        start(new Player());
+        GameScript.score = 100;
+        Host.wait(5);
+        Host.command("click pause");
+        Host.command("click restart");
+        Host.wait(0.1f);
+        GameScript game = Object.FindObjectsOfType<GameScript>().Single();
+        Assert.Equal(0, GameScript.score);
+        Assert.Equal("60", game.timeText.text);
+        Host.command("click pause");
+        Host.command("click exit");
+        Assert.Equal("MenuScene", Host.scene);
+    }
+
+    [Fact]
+    public void weaponIconFollowsTheFingerButNotOnAButtonAndGlidesBack() {
+        GameScript game = start(new Player());
+        Host.command("touch 300 400");
+        Assert.Equal(300, game.weaponIcon.transform.position.x);
+        game.setEnableButtonClicking(true);
+        Host.command("touch 200 200");
+        Assert.NotEqual(200, game.weaponIcon.transform.position.x);
+        game.setEnableButtonClicking(false);
+        Host.command("lift");
+        Host.wait(2);
+        Assert.Equal(60, game.weaponIcon.transform.position.x, 0);
+    }
+
+    [Fact]
+    public void birdsComeEveryFiveSecondsAndLeaveTheView() {
+        GameScript game = start(new Player());
+        game.zeroBirdPossiblity = 0;
+        game.oneBirdPossiblity = 100;
+        Host.wait(4.9f);
+        Assert.Empty(Object.FindObjectsOfType<Bird>());
+        Host.wait(0.2f);
+        Bird bird = Object.FindObjectsOfType<Bird>().Single();
+        Assert.Equal(game.myCamera.transform, bird.transform.parent);
+        Host.wait(4);
+        Assert.DoesNotContain(bird, Object.FindObjectsOfType<Bird>());
+    }
+
+    [Fact]
+    public void newFruitIsShownAtItsLevel() {
+        GameScript game = start(new Player { level = 20 });
+        Assert.True(game.newFruitAnim.activeSelf);
+        Assert.Equal("strawberry", game.newFruitAnim.GetComponent<NewFruitAnimScript>().fruitImage.sprite.name);
+    }
+
+    [Fact]
+    public void soundOffSilencesListenerAndMusic() {
+        MenuController.isSoundOpen = false;
+        GameScript game = start(new Player());
+        Assert.Equal(0, AudioListener.volume);
+        Assert.Equal(0, game.gameMusic.volume);
+        MenuController.isSoundOpen = true;
+    }
+}
