@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public static class GameScene {
 
     public static string[] fruitNames = { "cherry", "pear", "apple", "orange", "apricot", "coconut", "pineapple", "plum", "strawberry", "melon", "banana", "grape", "bomb" };
+    static int[] fruitPoints = { 10, 10, 15, 15, 20, 20, 25, 25, 30, 30, 40, 40, 50 };
 
     public static GameScript build() {
         Transform prefabs = make("prefabs", null).transform;
@@ -83,9 +84,13 @@ public static class GameScene {
         Transform spots = make("spots", game.arm).transform;
         make("spot", spots).transform.localPosition = new Vector3(-0.5f, 0);
         make("spot", spots).transform.localPosition = new Vector3(0.5f, 0);
-        game.furitPossiblityInEveryCreating = 50;
-        foreach (string fruit in fruitNames) {
+        game.furitPossiblityInEveryCreating = 70;
+        for (int i = 0; i < fruitNames.Length; i++) {
+            string fruit = fruitNames[i];
             GameObject prefab = make(fruit, prefabs);
+            Fruit component = prefab.AddComponent<Fruit>();
+            component.fruitName = fruit;
+            component.point = fruitPoints[i];
             make("sprite", make("body", prefab.transform).transform).AddComponent<SpriteRenderer>().sprite = new Sprite { name = fruit };
             typeof(GameScript).GetField(fruit).SetValue(game, prefab.transform);
         }

@@ -49,6 +49,48 @@ public class GameTests {
         Assert.DoesNotContain(fruit, f => f == "banana" || f == "grape" || f == "strawberry" || f == "melon");
     }
 
+    static Fruit hang(GameScript game, Transform prefab) {
+        Transform fruit = Object.Instantiate(prefab, game.container);
+        fruit.position = game.myCamera.transform.position;
+        return fruit.GetComponent<Fruit>();
+    }
+
+    [Fact]
+    public void cuttingAFruitScoresItOnceCountsItAndPopsUpItsPoints() {
+        GameScript game = start(new Player());
+        int apples = GameScript.cuttedAppleCount;
+        Fruit apple = hang(game, game.apple);
+        Host.command("touch 300 400");
+        Host.wait(0.5f);
+        Assert.Equal(apple.point, GameScript.score);
+        Assert.Equal(apple.point.ToString(), game.scoreText.text);
+        Assert.Equal(apples + 1, GameScript.cuttedAppleCount);
+        Assert.Equal("+" + apple.point, Object.FindObjectsOfType<Point>().Single().GetComponent<UnityEngine.UI.Text>().text);
+        Assert.DoesNotContain(apple, Object.FindObjectsOfType<Fruit>());
+    }
+
+    [Fact]
+    public void aBombTakesItsPointsAwayButNeverBelowZero() {
+        GameScript game = start(new Player());
+        hang(game, game.bomb);
+        Host.command("touch 300 400");
+        Assert.Equal(0, GameScript.score);
+        GameScript.score = 100;
+        Fruit bomb = hang(game, game.bomb);
+        Host.wait(0.1f);
+        Assert.Equal(100 - bomb.point, GameScript.score);
+    }
+
+    [Fact]
+    public void passingTwoHundredPointsGivesADiamond() {
+        GameScript game = start(new Player());
+        GameScript.score = 195;
+        hang(game, game.apple);
+        Host.command("touch 300 400");
+        Host.wait(0.1f);
+        Assert.Equal("1", game.diamondText.text);
+    }
+
     [Fact]
     public void timeUpFailsBelowTargetAndPassesAtIt() {
         GameScript game = start(new Player());
