@@ -66,7 +66,9 @@ public static class GameScene {
         game.lightning = panel("lightningFlash", canvas);
         game.extraTime = panel("extraTime", canvas);
         game.extraTimeObject = make("extraTimeObject", prefabs);
+        game.extraTimeObject.AddComponent<ExtraTimeScript>();
         game.x2PointObject = make("x2PointObject", prefabs);
+        game.x2PointObject.AddComponent<X2PointScript>();
         #endregion
 
         #region Weather

@@ -206,4 +206,48 @@ public class GameTests {
         Assert.Equal(0, game.gameMusic.volume);
         MenuController.isSoundOpen = true;
     }
+
+    [Fact]
+    public void lightningSpendsAFlashAndShowsForASecondOnlyWithFlashesLeft() {
+        GameScript game = start(new Player { flashCount = 1 });
+        Host.command("click lightning");
+        Assert.True(game.lightning.activeSelf);
+        Assert.False(game.lightningBtn.interactable);
+        Assert.Equal(0, saved().flashCount);
+        Host.wait(1.1f);
+        Assert.False(game.lightning.activeSelf);
+        Host.command("click lightning");
+        game.openLightning(true);
+        Assert.False(game.lightning.activeSelf);
+        Assert.Equal(0, MenuController.player.flashCount);
+    }
+
+    [Fact]
+    public void extraTimeAddsSecondsSpendsOneAndTurnsItsButtonOff() {
+        GameScript game = start(new Player { extraTimeCount = 2 });
+        Host.command("click extraTime");
+        Assert.Equal(69, GameScript.time);
+        Assert.Equal(1, saved().extraTimeCount);
+        Host.wait(2);
+        Assert.False(game.extraTimeBtn.interactable);
+        Assert.False(GameScript.isExtraTimeOpen);
+    }
+
+    [Fact]
+    public void x2DoublesPointsWhileOpenWithItsMarkOn() {
+        GameScript game = start(new Player { x2PointCount = 2 });
+        Host.command("click x2");
+        Host.wait(0.1f);
+        Assert.Equal(1, saved().x2PointCount);
+        Assert.True(game.x2PointBtn.transform.GetChild(2).gameObject.activeSelf);
+        Fruit apple = hang(game, game.apple);
+        Host.command("touch 300 400");
+        Assert.Equal(2 * apple.point, GameScript.score);
+        Host.command("lift");
+        Host.wait(10);
+        Assert.False(game.x2PointBtn.transform.GetChild(2).gameObject.activeSelf);
+        apple = hang(game, game.apple);
+        Host.command("touch 300 400");
+        Assert.Equal(3 * apple.point, GameScript.score);
+    }
 }
