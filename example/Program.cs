@@ -52,7 +52,7 @@ public static class Host {
                 click(words[1]);
                 break;
         }
-        wait(1 / 30f);
+        wait(2 / 30f); //a scene loaded at the end of the first frame starts in the second
     }
 
     public static void click(string name) {
