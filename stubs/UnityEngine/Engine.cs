@@ -163,7 +163,7 @@ namespace UnityEngine {
 
         internal static void frame() {
             foreach (MonoBehaviour b in FindObjectsOfType<MonoBehaviour>()) {
-                if (b.gameObject.activeInHierarchy && all.Contains(b.gameObject)) {
+                if (b.gameObject.activeInHierarchy) {
                     if (!b.started) {
                         b.started = true;
                         b.call("Start");
