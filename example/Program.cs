@@ -56,7 +56,7 @@ public static class Host {
     }
 
     public static void click(string name) {
-        Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == name && b.interactable);
+        Button button = shownButton(name);
         GameScript game = Object.FindObjectsOfType<GameScript>().FirstOrDefault();
         if (button != null) {
             game.setEnableButtonClicking(true);
@@ -69,11 +69,16 @@ public static class Host {
         Camera camera = Camera.main;
         string texts = string.Join("  ", Object.FindObjectsOfType<Text>().Select(t => t.gameObject.name + " \"" + t.text + "\""));
         string panels = string.Join(" ", new[] { "pausePanel", "resultPanel", "lightningFlash", "newFruitAnim" }.Where(isActive));
-        string jokers = string.Join(", ", new[] { "lightning", "extraTime", "x2" }.Select(n => n + (Object.FindObjectsOfType<Button>().Any(b => b.gameObject.name == n && b.interactable) ? " on" : " off")));
+        string jokers = string.Join(", ", new[] { "lightning", "extraTime", "x2" }.Select(n => n + (shownButton(n) != null ? " on" : " off")));
         string fruit = string.Join("  ", Object.FindObjectsOfType<Transform>().Where(t => GameScene.fruitNames.Contains(t.gameObject.name)).Select(t => t.gameObject.name + " " + onScreen(camera, t)).Where(f => f.EndsWith(")")));
         string birds = string.Join("  ", Object.FindObjectsOfType<Bird>().Select(b => onScreen(camera, b.transform)).Where(b => b != ""));
         return "[" + scene + "] camera y " + camera.transform.position.y.ToString("0.0") + (isActive("sun") ? ", sun" : ", rain") + (isActive("mark") ? ", x2 mark on" : "")
             + "\n  texts: " + texts + "\n  open: " + panels + "\n  jokers: " + jokers + "\n  fruit: " + fruit + "\n  birds: " + birds;
+    }
+
+    //a button that is shown and interactable, or null
+    static Button shownButton(string name) {
+        return Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == name && b.interactable);
     }
 
     static bool isActive(string name) {
