@@ -181,14 +181,17 @@ public class GameTests {
     public void birdsComeEveryFiveSecondsAndLeaveTheView() {
         GameScript game = start(new Player());
         game.zeroBirdPossiblity = 0;
-        game.oneBirdPossiblity = 100;
+        game.oneBirdPossiblity = 0;
         Host.wait(4.9f);
         Assert.Empty(Object.FindObjectsOfType<Bird>());
         Host.wait(0.2f);
-        Bird bird = Object.FindObjectsOfType<Bird>().Single();
-        Assert.Equal(game.myCamera.transform, bird.transform.parent);
-        Host.wait(4);
-        Assert.DoesNotContain(bird, Object.FindObjectsOfType<Bird>());
+        Bird[] birds = Object.FindObjectsOfType<Bird>();
+        Assert.Equal(5, birds.Length);
+        Assert.All(birds, bird => Assert.Equal(game.myCamera.transform, bird.transform.parent));
+        Host.wait(1);
+        Assert.All(birds, bird => Assert.True(System.Math.Abs(bird.transform.localPosition.x) < 4, "a bird crosses the view"));
+        Host.wait(3);
+        Assert.Empty(Object.FindObjectsOfType<Bird>());
     }
 
     [Fact]

@@ -13,7 +13,7 @@ public class Bird : MonoBehaviour {
     }
 
     void Update() {
-        transform.Translate(new Vector3(speed * Time.deltaTime, 0));
+        transform.localPosition += new Vector3(speed * Time.deltaTime, 0); //speed holds the direction, so not in the turned local space
         if (transform.localPosition.x > edge || transform.localPosition.x < -edge) {
             Destroy(gameObject);
         }

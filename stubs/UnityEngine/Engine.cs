@@ -140,8 +140,11 @@ namespace UnityEngine {
             return children[index];
         }
 
+        // In the object's own space, which the project only turns about y.
         public void Translate(Vector3 translation) {
-            localPosition = localPosition + translation;
+            double angle = eulerAngles.y * System.Math.PI / 180;
+            float cos = (float)System.Math.Cos(angle), sin = (float)System.Math.Sin(angle);
+            localPosition = localPosition + new Vector3(translation.x * cos + translation.z * sin, translation.y, translation.z * cos - translation.x * sin);
         }
     }
 
