@@ -200,7 +200,7 @@ public class GameScript : MonoBehaviour {
 
         #region GameMusic
 
-        AudioClip clip = (AudioClip)Resources.Load<AudioClip>("Sounds/game_music_" + Random.Range(1, 4));
+        AudioClip clip = Resources.Load<AudioClip>("Sounds/game_music_" + Random.Range(1, 4));
         gameMusic.clip = clip;
         gameMusic.Play();
 
@@ -260,7 +260,7 @@ public class GameScript : MonoBehaviour {
 
         #region Weapon Icon
 
-        weapon = (GameObject)Resources.Load<GameObject>("Prefabs/Weapon" + (MenuController.player.selectedWeaponId + 1));
+        weapon = Resources.Load<GameObject>("Prefabs/Weapon" + (MenuController.player.selectedWeaponId + 1));
         weaponIcon.sprite = weapon.GetComponent<Weapon>().image;
 
         #endregion
@@ -929,23 +929,23 @@ public class GameScript : MonoBehaviour {
     void setGameBackground() {
         switch (Random.Range(1, 5)) {
             case 1:
-                backgroundSprite.sprite = (Sprite)Resources.Load<Sprite>("Images/gamebg/game_bg_1");
+                backgroundSprite.sprite = Resources.Load<Sprite>("Images/gamebg/game_bg_1");
                 myCamera.GetComponent<Camera>().backgroundColor = new Color32(208, 243, 255, 255);
                 break;
             case 2:
-                backgroundSprite.sprite = (Sprite)Resources.Load<Sprite>("Images/gamebg/game_bg_2");
+                backgroundSprite.sprite = Resources.Load<Sprite>("Images/gamebg/game_bg_2");
                 myCamera.GetComponent<Camera>().backgroundColor = new Color32(255, 221, 179, 255);
                 break;
             case 3:
-                backgroundSprite.sprite = (Sprite)Resources.Load<Sprite>("Images/gamebg/game_bg_3");
+                backgroundSprite.sprite = Resources.Load<Sprite>("Images/gamebg/game_bg_3");
                 myCamera.GetComponent<Camera>().backgroundColor = new Color32(152, 139, 174, 255);
                 break;
             case 4:
-                backgroundSprite.sprite = (Sprite)Resources.Load<Sprite>("Images/gamebg/game_bg_4");
+                backgroundSprite.sprite = Resources.Load<Sprite>("Images/gamebg/game_bg_4");
                 myCamera.GetComponent<Camera>().backgroundColor = new Color32(43, 43, 43, 255);
                 break;
             case 5:
-                backgroundSprite.sprite = (Sprite)Resources.Load<Sprite>("Images/gamebg/game_bg_5");
+                backgroundSprite.sprite = Resources.Load<Sprite>("Images/gamebg/game_bg_5");
                 myCamera.GetComponent<Camera>().backgroundColor = new Color32(150, 119, 83, 255);
                 break;
         }
