@@ -181,7 +181,7 @@ public class GameTests {
     public void birdsComeEveryFiveSecondsAndLeaveTheView() {
         GameScript game = start(new Player());
         game.zeroBirdPossiblity = 0;
-        game.oneBirdPossiblity = 0;
+        game.oneBirdPossiblity = game.twoBirdPossiblity = game.threeBirdPossiblity = game.fourBirdPossiblity = 0;
         Host.wait(4.9f);
         Assert.Empty(Object.FindObjectsOfType<Bird>());
         Host.wait(0.2f);
