@@ -435,44 +435,44 @@ public class GameScript : MonoBehaviour {
 
                 #region Which fruit can be generated
 
-                int bananaStartPos = bananaPossiblity;
-                int bananaEndPos = bananaStartPos + strawberryPossiblity;
-                int strawberryEndPos = bananaEndPos + grapePossiblity;
-                int grapeEndPos = strawberryEndPos + cherryPossiblity;
-                int cherryEndPos = grapeEndPos + applePossiblity;
-                int appleEndPos = cherryEndPos + orangePossiblity;
-                int orangeEndPos = appleEndPos + apricotPossiblity;
-                int apricotEndPos = orangeEndPos + coconutPossiblity;
-                int coconutEndPos = apricotEndPos + melonPossiblity;
-                int melonEndPos = coconutEndPos + pearPossiblity;
-                int pearEndPos = melonEndPos + pineapplePossiblity;
-                int pineappleEndPos = pearEndPos + plumPossiblity;
-                int plumEndPos = pineappleEndPos + bombPossiblity;
+                int bananaEndPos = bananaPossiblity;
+                int strawberryEndPos = bananaEndPos + strawberryPossiblity;
+                int grapeEndPos = strawberryEndPos + grapePossiblity;
+                int cherryEndPos = grapeEndPos + cherryPossiblity;
+                int appleEndPos = cherryEndPos + applePossiblity;
+                int orangeEndPos = appleEndPos + orangePossiblity;
+                int apricotEndPos = orangeEndPos + apricotPossiblity;
+                int coconutEndPos = apricotEndPos + coconutPossiblity;
+                int melonEndPos = coconutEndPos + melonPossiblity;
+                int pearEndPos = melonEndPos + pearPossiblity;
+                int pineappleEndPos = pearEndPos + pineapplePossiblity;
+                int plumEndPos = pineappleEndPos + plumPossiblity;
+                int bombEndPos = plumEndPos + bombPossiblity;
                 int randomFruit = Random.Range(0, 100);
 
-                if (randomFruit < bananaStartPos) {
+                if (randomFruit < bananaEndPos) {
                     createBanana(fruitCreatingPos);
-                } else if (randomFruit >= bananaStartPos && randomFruit < bananaEndPos) {
-                    createStrawberry(fruitCreatingPos);
                 } else if (randomFruit >= bananaEndPos && randomFruit < strawberryEndPos) {
-                    createGrape(fruitCreatingPos);
+                    createStrawberry(fruitCreatingPos);
                 } else if (randomFruit >= strawberryEndPos && randomFruit < grapeEndPos) {
-                    createCherry(fruitCreatingPos);
+                    createGrape(fruitCreatingPos);
                 } else if (randomFruit >= grapeEndPos && randomFruit < cherryEndPos) {
-                    createApple(fruitCreatingPos);
+                    createCherry(fruitCreatingPos);
                 } else if (randomFruit >= cherryEndPos && randomFruit < appleEndPos) {
-                    createOrange(fruitCreatingPos);
+                    createApple(fruitCreatingPos);
                 } else if (randomFruit >= appleEndPos && randomFruit < orangeEndPos) {
-                    createApricot(fruitCreatingPos);
+                    createOrange(fruitCreatingPos);
                 } else if (randomFruit >= orangeEndPos && randomFruit < apricotEndPos) {
-                    createCoconut(fruitCreatingPos);
+                    createApricot(fruitCreatingPos);
                 } else if (randomFruit >= apricotEndPos && randomFruit < coconutEndPos) {
-                    createMelon(fruitCreatingPos);
+                    createCoconut(fruitCreatingPos);
                 } else if (randomFruit >= coconutEndPos && randomFruit < melonEndPos) {
-                    createPear(fruitCreatingPos);
+                    createMelon(fruitCreatingPos);
                 } else if (randomFruit >= melonEndPos && randomFruit < pearEndPos) {
-                    createPineapple(fruitCreatingPos);
+                    createPear(fruitCreatingPos);
                 } else if (randomFruit >= pearEndPos && randomFruit < pineappleEndPos) {
+                    createPineapple(fruitCreatingPos);
+                } else if (randomFruit >= pineappleEndPos && randomFruit < plumEndPos) {
                     createPlum(fruitCreatingPos);
                 } else {
                     createBomb(fruitCreatingPos);
