@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One short test a job of ../shared/JOBS.md, on GameScene as example/ builds it; the game keeps static state, so one at a time.
+// Tests on GameScene as example/ builds it; the game keeps static state, so one at a time.
 public class GameTests {
 
     static GameScript start(Player player) {
